@@ -44,7 +44,7 @@ namespace PruebaApiTortaLia
         public static async Task<List<Cliente>> ObtenerListadoClientesAsync()
         {
 
-            string url = "https://www.tortalia.net/api/Customers?skip=0&appid=<app-id>&company=Demo_Premium&role=Administradores";
+            string url = (Environment.GetEnvironmentVariable("API_URL") ?? "https://www.tortalia.net") + "/api/Customers?skip=0&appid=<app-id>&company=Demo_Premium&role=Administradores";
                     
             string cadena_autenticacion = string.Format("{0}:{1}", EMAIL, CLAVE);          
             // Basic authentication expects "user:password" in Base64; ASCII drops non-ASCII
