@@ -10,8 +10,8 @@ namespace PruebaApiTortaLia
 {
     class Program
     {
-        const string EMAIL = "usuario@correo.example"; //Aqui va el usuario
-        const string CLAVE = "<password>"; //Aqui va la contraseña
+        static readonly string EMAIL = Environment.GetEnvironmentVariable("API_EMAIL"); // The user, from the setting API_EMAIL
+        static readonly string CLAVE = Environment.GetEnvironmentVariable("API_CLAVE"); // The password, from the setting API_CLAVE
         static void Main(string[] args)
         {
             try
@@ -53,11 +53,11 @@ namespace PruebaApiTortaLia
             String header = System.Convert.ToBase64String(cadena_en_formato_base_64);
 
 
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
 
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", header);
             
-            HttpResponseMessage response = await client.GetAsync(url);
+            using HttpResponseMessage response = await client.GetAsync(url);
 
 
 

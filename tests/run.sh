@@ -8,13 +8,13 @@ trap 'rm -rf "$temporal"' EXIT
 pasados=0
 fallidos=0
 
-# caso NAME DATA_FILE EXPECTED_OUTPUT
+# caso NAME DATA_FILE EXPECTED_OUTPUT [PASSWORD]
 caso()
 {
     dotnet out/stubs/ApiStub.dll http://127.0.0.1:5080/ "$2" &
     servidor=$!
     for intento in $(seq 50); do (exec 3<> /dev/tcp/127.0.0.1/5080) 2> /dev/null && break; sleep 0.2; done
-    salida=$(API_URL=http://127.0.0.1:5080 dotnet out/src/BackEnd.dll < /dev/null 2>&1)
+    salida=$(API_URL=http://127.0.0.1:5080 API_EMAIL=usuario@correo.example API_CLAVE="${4:-<password>}" dotnet out/src/BackEnd.dll < /dev/null 2>&1)
     kill $servidor; wait $servidor 2> /dev/null
     if [ "$salida" = "$3" ]
     then
@@ -28,6 +28,7 @@ sed 's/"<password>"/"otra"/' stubs/datos.json > "$temporal/clave.json"
 sed 's/"Demo_Premium"/"Otra_Empresa"/' stubs/datos.json > "$temporal/empresa.json"
 caso "customer names" stubs/datos.json "$(printf 'Panadería Sol\nTaller Ruiz\nMercado Central')"
 caso "wrong password" "$temporal/clave.json" "ERROR"
+caso "password from the setting" "$temporal/clave.json" "$(printf 'Panadería Sol\nTaller Ruiz\nMercado Central')" otra
 caso "unknown company" "$temporal/empresa.json" "No existe la empresa Demo_Premium"
 
 echo "$pasados passed, $fallidos failed"
