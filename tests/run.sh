@@ -26,9 +26,10 @@ caso()
 
 sed 's/"<password>"/"otra"/' stubs/datos.json > "$temporal/clave.json"
 sed 's/"Demo_Premium"/"Otra_Empresa"/' stubs/datos.json > "$temporal/empresa.json"
-caso "customer names" stubs/datos.json "$(printf 'Panadería Sol\nTaller Ruiz\nMercado Central')"
+nombres=$(printf 'Panadería Sol\nTaller Ruiz\nMercado Central')
+caso "customer names" stubs/datos.json "$nombres"
 caso "wrong password" "$temporal/clave.json" "ERROR"
-caso "password from the setting" "$temporal/clave.json" "$(printf 'Panadería Sol\nTaller Ruiz\nMercado Central')" otra
+caso "password from the setting" "$temporal/clave.json" "$nombres" otra
 caso "unknown company" "$temporal/empresa.json" "No existe la empresa Demo_Premium"
 
 echo "$pasados passed, $fallidos failed"
