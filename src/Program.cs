@@ -49,8 +49,8 @@ namespace PruebaApiTortaLia
             string cadena_autenticacion = string.Format("{0}:{1}", EMAIL, CLAVE);          
             // Basic authentication expects "user:password" in Base64; ASCII drops non-ASCII
             // characters to '?'.
-            byte[] cadena_en_formato_base_64 = System.Text.Encoding.ASCII.GetBytes(cadena_autenticacion);
-            String header = System.Convert.ToBase64String(cadena_en_formato_base_64);
+            byte[] bytes_autenticacion = System.Text.Encoding.ASCII.GetBytes(cadena_autenticacion);
+            String header = System.Convert.ToBase64String(bytes_autenticacion);
 
 
             using HttpClient client = new HttpClient();
